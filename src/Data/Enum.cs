@@ -1,0 +1,10 @@
+using System;
+namespace RenlaLor.Data
+{
+  class Enum
+  {
+    public Enum()
+    {
+    }
+  }
+}
