@@ -1,6 +1,5 @@
 using RenlaLor.Models;
 using Newtonsoft.Json;
-using PCLStorage;
 using JsonDataClass;
 
 namespace RenlaLor.Data

@@ -7,7 +7,6 @@ using RenlaLor.Models;
 using System.Collections.ObjectModel;
 using JsonDataClass;
 using System.Net.Http;
-using PCLStorage;
 
 namespace RenlaLor.Data
 {

@@ -73,5 +73,35 @@ namespace RenlaLor.Helpers
       get { return AppSettings.GetValueOrDefault(nameof(AlwaysFullSync), false); }
       set { AppSettings.AddOrUpdateValue(nameof(AlwaysFullSync), value); }
     }
+
+    public static string DocNo
+    {
+      get { return AppSettings.GetValueOrDefault(nameof(DocNo), string.Empty); }
+      set { AppSettings.AddOrUpdateValue(nameof(DocNo), value); }
+    }
+
+    public static string StoreCode
+    {
+      get { return AppSettings.GetValueOrDefault(nameof(StoreCode), string.Empty); }
+      set { AppSettings.AddOrUpdateValue(nameof(StoreCode), value); }
+    }
+
+    public static string TerminalId
+    {
+      get { return AppSettings.GetValueOrDefault(nameof(TerminalId), string.Empty); }
+      set { AppSettings.AddOrUpdateValue(nameof(TerminalId), value); }
+    }
+
+    public static string LocationUpload
+    {
+      get { return AppSettings.GetValueOrDefault(nameof(LocationUpload), string.Empty); }
+      set { AppSettings.AddOrUpdateValue(nameof(LocationUpload), value); }
+    }
+
+    public static bool AutoCloseStockCount
+    {
+      get { return AppSettings.GetValueOrDefault(nameof(AutoCloseStockCount), false); }
+      set { AppSettings.AddOrUpdateValue(nameof(AutoCloseStockCount), value); }
+    }
   }
 }

@@ -7,5 +7,6 @@ namespace RenlaLor.Models
     {
         public bool Success { get; set; }
         public string Message { get; set; }
+        public bool IsItemFound { get; set; }
     }
 }

@@ -13,7 +13,6 @@ using Xamarin.Forms;
 using System.Linq;
 using System.IO;
 using SQLite.Net;
-using Xamarin.Forms.Platform.Android;
 
 namespace RenlaLor.Services
 {
@@ -859,11 +858,47 @@ namespace RenlaLor.Services
         }
 
         /// <summary>
-        /// Returns a default message without contacting the server.
+        /// Checks the user at GlobalSettings.ServerHost. On success the reply's company becomes
+        /// LoginAuth and that server the saved AppSetting.
         /// </summary>
         public static async Task<LoginMessage> LoginCloud(string username, string password)
         {
             var msg = new LoginMessage();
+            try
+            {
+                using (HttpClient httpClient = new HttpClient())
+                {
+                    var jObject = new JObject();
+                    jObject.Add("username", username);
+                    jObject.Add("password", password);
+                    var httpContent = new StringContent(jObject.ToString(), Encoding.UTF8, "application/json");
+                    UriBuilder uri = new UriBuilder(GlobalSettings.ServerHost + "/Api/Login");
+
+                    var response = await httpClient.PostAsync(uri.Uri, httpContent).ConfigureAwait(false);
+                    if (!response.IsSuccessStatusCode)
+                    {
+                        msg.Message = "Server error: " + response.StatusCode;
+                        return msg;
+                    }
+
+                    var reply = JObject.Parse(await response.Content.ReadAsStringAsync());
+                    msg.Success = (bool?)reply["Success"] ?? false;
+                    msg.Message = (string)reply["Message"];
+                    if (msg.Success)
+                    {
+                        GlobalVariables.LoginAuth = reply["Auth"].ToObject<JsonAuth>();
+                        var setting = GlobalVariables.AppSetting ?? new Settings();
+                        setting.ServerIp = GlobalSettings.ServerHost;
+                        new SettingAccess().SaveSetting(setting);
+                        GlobalVariables.AppSetting = setting;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                msg.Success = false;
+                msg.Message = "Server not reachable: " + ex.Message;
+            }
             return msg;
         }
 

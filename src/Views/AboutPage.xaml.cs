@@ -6,9 +6,7 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using PCLStorage;
 using SQLite.Net;
-using SQLite.Net.Platform.XamarinAndroid;
 using System.Net.Http;
 
 namespace RenlaLor.Views

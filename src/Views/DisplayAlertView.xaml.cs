@@ -31,7 +31,7 @@ namespace RenlaLor.Views
             MessageLabel.Text = alertMessage;
             CancelButton.IsVisible = showCancelButton;
         }
-        private async Task OnCancelButtonClickedAsync(object sender, EventArgs e)
+        private async void OnCancelButtonClickedAsync(object sender, EventArgs e)
         {
             // Set before popping, so anything reacting to the page disappearing already sees which
             // button was pressed.
@@ -39,7 +39,7 @@ namespace RenlaLor.Views
             await Navigation.PopAsync();
             tcs.SetResult(false);
         }
-        private async Task OnOKButtonClickedAsync(object sender, EventArgs e)
+        private async void OnOKButtonClickedAsync(object sender, EventArgs e)
         {
             IsOK = true;
             await Navigation.PopAsync();

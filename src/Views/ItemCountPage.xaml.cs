@@ -52,7 +52,7 @@ namespace RenlaLor.Views
         {
         }
 
-        async Task BtnAdd_ClickedAsync(object sender, EventArgs e)
+        async void BtnAdd_ClickedAsync(object sender, EventArgs e)
         {
             // A non-numeric entry makes TryParse set Quantity to 0, so a step starts from 0. For
             // example, "abc" followed by + gives 1.
@@ -63,7 +63,7 @@ namespace RenlaLor.Views
             viewModel.QuantityStr = viewModel.Quantity.ToString();
         }
 
-        async Task BtnMinus_ClickedAsync(object sender, EventArgs e)
+        async void BtnMinus_ClickedAsync(object sender, EventArgs e)
         {
             decimal.TryParse(viewModel.QuantityStr, out Quantity);
             viewModel.Quantity = Quantity;
@@ -72,7 +72,7 @@ namespace RenlaLor.Views
             viewModel.QuantityStr = viewModel.Quantity.ToString();
         }
 
-        async Task BtnOK_ClickedAsync(object sender, EventArgs e)
+        async void BtnOK_ClickedAsync(object sender, EventArgs e)
         {
             ValidationLabel.Text = "";
             if (decimal.TryParse(viewModel.QuantityStr, out Quantity))

@@ -1,0 +1,10 @@
+namespace RenlaLor.ViewModels
+{
+    public class AboutViewModel : BaseViewModel
+    {
+        public AboutViewModel()
+        {
+            Title = "Home";
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace RenlaLor.ViewModels
+{
+    public class LoginAppViewModel : BaseViewModel
+    {
+    }
+}
