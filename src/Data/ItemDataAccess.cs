@@ -196,6 +196,17 @@ namespace RenlaLor.Data
       }
     }
 
+    /// <summary>
+    /// The company's row of this item code, active or not: the one that a sync updates.
+    /// </summary>
+    public ItemData GetCompanyItem(string item)
+    {
+      lock (collisionLock)
+      {
+        return database.Table<ItemData>().FirstOrDefault(i => i.ItemCode == item && i.CompanyId == GlobalVariables.LoginAuth.CompanyId);
+      }
+    }
+
     public int SaveItem(ItemData itemInstance)
     {
       lock (collisionLock)

@@ -512,7 +512,7 @@ namespace RenlaLor.Services
                             foreach (var item in itemCodes)
                             {
                                 //check if existing
-                                var itemData = db.GetItemByCode(item.ItemCode);
+                                var itemData = db.GetCompanyItem(item.ItemCode);
                                 if (itemData == null)
                                     itemData = new ItemData();
 

@@ -45,6 +45,7 @@ namespace PhoneHost
             Directory.CreateDirectory(folder);
             lock (answers) answers.Clear();
             lock (alerts) alerts.Clear();
+            PageShown = null;
             Device.PlatformServices = new PlatformServices();
             DependencyService.RegisterSingleton<ISystemResourcesProvider>(new SystemResources());
             DependencyService.RegisterSingleton<IDatabaseConnection>(new DatabaseConnection(folder));

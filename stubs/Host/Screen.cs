@@ -162,8 +162,14 @@ namespace PhoneHost
             picker.SelectedIndex = picker.Items.IndexOf(text);
         }
 
-        /// <summary>The hardware back button.</summary>
-        public static void Back() => app.MainPage.SendBackButtonPressed();
+        /// <summary>The hardware back button: an open side menu closes first.</summary>
+        public static void Back()
+        {
+            if (app.MainPage is FlyoutPage flyout && flyout.IsPresented)
+                flyout.IsPresented = false;
+            else
+                app.MainPage.SendBackButtonPressed();
+        }
 
         /// <summary>Opens the side menu of a menu page.</summary>
         public static void Menu() => ((FlyoutPage)app.MainPage).IsPresented = true;

@@ -1,0 +1,59 @@
+using System.Linq;
+using PhoneHost;
+using RenlaLor.Data;
+using RenlaLor.Helpers;
+using RenlaLor.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace RenlaLor.Tests
+{
+    public class StartAndLoginTests : PhoneTest
+    {
+        [Fact]
+        public void StartShowsTheLoginPage()
+        {
+            var page = Visible<LoginAppPage>();
+            Assert.Equal(new[] { "username", "password", "Auto Login", "Login" }, Phone.Controls(out _).Select(c => c.Label));
+        }
+
+        [Fact]
+        public void LoginOpensTheMainMenuAndAutoLoginFillsThePasswordNextStart()
+        {
+            Login();
+            Visible<AboutPage>();
+            Assert.IsType<MainMenuPage>(App.MainPage);
+            Assert.True(App.IsUserLoggedIn);
+            Assert.Equal(1, GlobalVariables.LoginAuth.CompanyId);
+            Assert.Equal(Server.Urls.First(), GlobalVariables.AppSetting.ServerIp);
+            Assert.NotEqual("alice123", GlobalSettings.Password);
+
+            GlobalSettings.AutoLogin = true;
+            StartApp();
+            var password = Visible<LoginAppPage>().FindByName<Entry>("passwordEntry");
+            Assert.Equal("alice123", password.Text);
+            Assert.Equal("alice", Visible<LoginAppPage>().FindByName<Entry>("usernameEntry").Text);
+        }
+
+        [Fact]
+        public void WrongPasswordShowsTheServersMessageAndClearsThePassword()
+        {
+            Phone.Tap("Auto Login");
+            Login("alice", "nope");
+            WaitForAlert("Alert: Invalid user name or password.");
+            var page = Visible<LoginAppPage>();
+            Assert.Equal(string.Empty, page.FindByName<Entry>("passwordEntry").Text);
+            Assert.False(page.FindByName<Switch>("autoLogin").IsToggled);
+            Assert.False(GlobalSettings.AutoLogin);
+        }
+
+        [Fact]
+        public void ServerThatDoesNotAnswerFailsTheLogin()
+        {
+            Server.StopAsync().Wait();
+            Login();
+            WaitForAlert("Alert: Server not reachable");
+            Assert.IsType<LoginAppPage>(App.MainPage);
+        }
+    }
+}
