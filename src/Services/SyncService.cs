@@ -1157,7 +1157,7 @@ namespace RenlaLor.Services
             }
             catch (Exception ex)
             {
-
+                msg.Message = ex.Message;
             }
 
             // The caller's Success reflects the local processing, replacing the server's own flag.
