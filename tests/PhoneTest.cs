@@ -58,6 +58,13 @@ namespace RenlaLor.Tests
         public void Dispose()
         {
             Server.StopAsync().Wait();
+            try
+            {
+                Directory.Delete(Folder, true);
+            }
+            catch (IOException)
+            {
+            }
         }
 
         protected static void WaitFor(Func<bool> condition, string what)

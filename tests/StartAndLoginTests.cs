@@ -13,7 +13,7 @@ namespace RenlaLor.Tests
         [Fact]
         public void StartShowsTheLoginPage()
         {
-            var page = Visible<LoginAppPage>();
+            Visible<LoginAppPage>();
             Assert.Equal(new[] { "username", "password", "Auto Login", "Login" }, Phone.Controls(out _).Select(c => c.Label));
         }
 
@@ -30,9 +30,9 @@ namespace RenlaLor.Tests
 
             GlobalSettings.AutoLogin = true;
             StartApp();
-            var password = Visible<LoginAppPage>().FindByName<Entry>("passwordEntry");
-            Assert.Equal("alice123", password.Text);
-            Assert.Equal("alice", Visible<LoginAppPage>().FindByName<Entry>("usernameEntry").Text);
+            var page = Visible<LoginAppPage>();
+            Assert.Equal("alice123", page.FindByName<Entry>("passwordEntry").Text);
+            Assert.Equal("alice", page.FindByName<Entry>("usernameEntry").Text);
         }
 
         [Fact]

@@ -156,9 +156,11 @@ namespace PhoneHost
         }
 
         /// <summary>Picks the entry of this text in the picker with this label.</summary>
-        public static void Pick(string label, string text)
+        public static void Pick(string label, string text) => Pick(Find(label), text);
+
+        static void Pick(Control control, string text)
         {
-            var picker = (Picker)Find(label).Element;
+            var picker = (Picker)control.Element;
             picker.SelectedIndex = picker.Items.IndexOf(text);
         }
 
@@ -196,7 +198,7 @@ namespace PhoneHost
                     {
                         case "tap": Tap(Numbered()); break;
                         case "type": Type(Numbered(), words.Length > 2 ? words[2] : ""); break;
-                        case "pick": ((Picker)Numbered().Element).SelectedIndex = ((Picker)Numbered().Element).Items.IndexOf(words[2]); break;
+                        case "pick": Pick(Numbered(), words[2]); break;
                         case "back": Back(); break;
                         case "menu": Menu(); break;
                         case "answer": Answer(line.Trim().Substring(7)); break;
