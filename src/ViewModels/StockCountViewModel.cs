@@ -148,13 +148,15 @@ namespace RenlaLor.ViewModels
             foreach (var counted in CountedItems())
             {
                 var item = items.FirstOrDefault(i => i.ItemCode == counted.ItemCode);
-                if (item == null && (item = db.GetItem(counted.ItemCode)) != null)
+                if (item == null)
                 {
+                    item = db.GetItem(counted.ItemCode);
+                    if (item == null)
+                        continue;
                     item.BalQty = 0;
                     items.Add(item);
                 }
-                if (item != null)
-                    item.CountedQty = counted.CountedQty;
+                item.CountedQty = counted.CountedQty;
             }
             Items.ReplaceRange(items);
             IsBusy = false;
