@@ -30,6 +30,20 @@ namespace SQLite.Net
         public SQLiteConnection(string databasePath)
         {
             connection = new SQLite.SQLiteConnection(databasePath);
+            // SQLite.Net turns a string Contains in a query into LIKE, which ignores the case of
+            // ASCII letters; sqlite-net-pcl turns it into instr(), so instr() matches that way here.
+            SQLitePCL.raw.sqlite3_create_function(connection.Handle, "instr", 2, SQLitePCL.raw.SQLITE_UTF8 | SQLitePCL.raw.SQLITE_DETERMINISTIC, null, InstrIgnoringCase);
+        }
+
+        static void InstrIgnoringCase(SQLitePCL.sqlite3_context context, object userData, SQLitePCL.sqlite3_value[] args)
+        {
+            if (args.Any(a => SQLitePCL.raw.sqlite3_value_type(a) == SQLitePCL.raw.SQLITE_NULL))
+            {
+                SQLitePCL.raw.sqlite3_result_null(context);
+                return;
+            }
+            var texts = args.Select(a => new string(SQLitePCL.raw.sqlite3_value_text(a).utf8_to_string().Select(c => c < 128 ? char.ToUpperInvariant(c) : c).ToArray())).ToArray();
+            SQLitePCL.raw.sqlite3_result_int(context, texts[0].IndexOf(texts[1], StringComparison.Ordinal) + 1);
         }
 
         static SQLite.CreateFlags KeyFlags(Type type)
