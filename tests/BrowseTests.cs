@@ -38,14 +38,11 @@ namespace RenlaLor.Tests
             var page = Visible<ItemsPage>();
             Assert.Equal(12, Rows().Length);
             var list = (ListView)page.FindByName("ItemsListView");
-            Assert.IsType<FileImageSource>(list.ItemsSource.Cast<ItemdataImg>().First().ImageBinSource);
-            var stored = Database().Table<ItemData>().First(i => i.ItemCode == "HW-001");
-            stored.ImageBinStr = "iVBORw0KGgo=";
-            Database().Update(stored);
-            list.RefreshCommand.Execute(null);
-            Assert.IsType<StreamImageSource>(list.ItemsSource.Cast<ItemdataImg>().First().ImageBinSource);
+            var shown = list.ItemsSource.Cast<ItemdataImg>().ToArray();
+            Assert.IsType<StreamImageSource>(shown[0].ImageBinSource);
+            Assert.IsType<FileImageSource>(shown[1].ImageBinSource);
 
-            Phone.Type("search", "Tape");
+            Phone.Type("search", "tape");
             Phone.Tap("search");
             Assert.Equal(new[] { "HW-004", "HW-008", "HW-012" }, Rows().Select(r => r.Split(' ')[2]));
             Phone.Type("search", "no such thing");
@@ -61,6 +58,8 @@ namespace RenlaLor.Tests
             var lines = string.Join("\n", text);
             Assert.Contains("Code: HW-010", lines);
             Assert.Contains("Description: Extension Cord 3m", lines);
+            Assert.Contains("Brand: Pensonic", lines);
+            Assert.Contains("Model: PS-3M", lines);
             Assert.Contains("Group: ELECTRIC", lines);
             Assert.Contains("UOM: PCS", lines);
             Assert.Contains("Balance: 35", lines);

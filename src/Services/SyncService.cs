@@ -536,6 +536,10 @@ namespace RenlaLor.Services
                                 itemData.HasSerialNo = item.HasSerialNo;
                                 itemData.StockControl = item.StockControl;
                                 itemData.ItemGroup = item.ItemGroup;
+                                itemData.ItemBrand = item.ItemBrand;
+                                itemData.ItemModel = item.ItemModel;
+                                itemData.ItemType = item.ItemType;
+                                itemData.ImageBinStr = item.ImageBinStr;
                                 itemData.BaseUOM = item.BaseUOM;
                                 itemData.CreatedTimeStamp = item.CreatedTimeStamp;
 
