@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Threading;
 using CompanyServer;
 using Microsoft.AspNetCore.Builder;
@@ -29,6 +32,7 @@ namespace RenlaLor.Tests
         protected readonly string DataFile;
         protected readonly WebApplication Server;
         protected App App;
+        readonly List<IDisposable> subscriptions = new List<IDisposable>();
 
         protected PhoneTest()
         {
@@ -57,6 +61,7 @@ namespace RenlaLor.Tests
 
         public void Dispose()
         {
+            subscriptions.ForEach(s => s.Dispose());
             Server.StopAsync().Wait();
             try
             {
@@ -112,6 +117,38 @@ namespace RenlaLor.Tests
         protected JObject ServerData() => JObject.Parse(File.ReadAllText(DataFile));
 
         protected void SaveServerData(JObject data) => File.WriteAllText(DataFile, data.ToString());
+
+        /// <summary>
+        /// The app's nth request to this path from now on fails, as a dropped line would: it goes to
+        /// a path that the server does not serve.
+        /// </summary>
+        protected void FailRequest(string path, int nth)
+        {
+            var seen = 0;
+            subscriptions.Add(DiagnosticListener.AllListeners.Subscribe(new Observer<DiagnosticListener>(listener =>
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener")
+                    subscriptions.Add(listener.Subscribe(new Observer<KeyValuePair<string, object>>(e =>
+                    {
+                        if (e.Key == "System.Net.Http.Request" && e.Value.GetType().GetProperty("Request").GetValue(e.Value) is HttpRequestMessage request
+                            && request.RequestUri.AbsolutePath == path && ++seen == nth)
+                            request.RequestUri = new Uri(request.RequestUri, "/Api/Unserved");
+                    })));
+            })));
+        }
+
+        class Observer<T> : IObserver<T>
+        {
+            readonly Action<T> next;
+
+            public Observer(Action<T> next) => this.next = next;
+
+            public void OnNext(T value) => next(value);
+
+            public void OnError(Exception error) { }
+
+            public void OnCompleted() { }
+        }
 
         protected static SQLite.Net.SQLiteConnection Database() => DependencyService.Get<IDatabaseConnection>().DbConnection();
     }

@@ -43,12 +43,18 @@ namespace RenlaLor.Tests
         [Fact]
         public void IncrementalSyncTakesOnlyWhatChangedAndFullSyncTakesAll()
         {
-            LoginAndSync();
+            Login();
+            Visible<AboutPage>();
+            Phone.Tap("ic_cached_black_48dp");
+            var duringSync = DateTime.Now;
+            WaitForAlert("Sync Done");
             var data = ServerData();
             var items = data["Companies"][0]["Items"];
             items[2]["Description"] = "Wrench changed since";
             items[2]["LastModified"] = DateTime.Now.AddSeconds(1);
             items[3]["Description"] = "Tape changed, not marked";
+            items[4]["Description"] = "Paint changed during the sync";
+            items[4]["LastModified"] = duringSync;
             SaveServerData(data);
 
             Phone.Tap("ic_cached_black_48dp");
@@ -56,6 +62,7 @@ namespace RenlaLor.Tests
             var db = Database();
             Assert.Equal("Wrench changed since", db.Table<ItemData>().First(i => i.ItemCode == "HW-003").Description);
             Assert.Equal("Measuring Tape 5m", db.Table<ItemData>().First(i => i.ItemCode == "HW-004").Description);
+            Assert.Equal("Paint changed during the sync", db.Table<ItemData>().First(i => i.ItemCode == "HW-005").Description);
 
             GlobalSettings.AlwaysFullSync = true;
             Phone.Tap("ic_cached_black_48dp");
@@ -81,15 +88,25 @@ namespace RenlaLor.Tests
         }
 
         [Fact]
-        public void ServerDownKeepsLastSync()
+        public void AFailedDownloadOrAServerDownKeepsLastSyncAndTheLocalData()
         {
             LoginAndSync();
             var lastSync = GlobalSettings.LastSync;
-            Server.StopAsync().Wait();
-            Phone.Tap("ic_cached_black_48dp");
-            WaitFor(() => !GlobalVariables.BusySync, "the sync to end");
-            Assert.Equal(lastSync, GlobalSettings.LastSync);
-            Assert.Single(Phone.Alerts, a => a.StartsWith("Sync Done"));
+            GlobalSettings.AlwaysFullSync = true;
+            foreach (var (path, nth) in new[] { ("/Api/GetItemMasterCount", 1), ("/Api/GetItemMasterSegment", 2), ("/Api/GetAllItemBarcodeSegment", 1), (null, 0) })
+            {
+                if (path != null)
+                    FailRequest(path, nth);
+                else
+                    Server.StopAsync().Wait();
+                Phone.Menu();
+                Phone.Tap("ic_cached_black_48dp");
+                WaitFor(() => !GlobalVariables.BusySync, "the sync to end");
+                Assert.Equal(lastSync, GlobalSettings.LastSync);
+                Assert.Equal(13, Database().Table<ItemData>().Count());
+                Assert.Equal(6, Database().Table<ItemBarcode>().Count());
+                Assert.Single(Phone.Alerts, a => a.StartsWith("Sync Done"));
+            }
         }
     }
 }

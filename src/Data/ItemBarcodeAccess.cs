@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using RenlaLor.Models;
 using Xamarin.Forms;
 
@@ -33,12 +35,16 @@ namespace RenlaLor.Data
             }
         }
 
-        public void DeleteAllItemBarcodes()
+        /// <summary>
+        /// Deletes every barcode whose Id is not among these.
+        /// </summary>
+        public void DeleteItemBarcodesExcept(ICollection<int> keptIds)
         {
             lock (collisionLock)
             {
-                database.DropTable<ItemBarcode>();
-                database.CreateTable<ItemBarcode>();
+                foreach (var barcode in database.Table<ItemBarcode>().ToList())
+                    if (!keptIds.Contains(barcode.Id))
+                        database.Delete<ItemBarcode>(barcode.Id);
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -30,6 +31,9 @@ namespace RenlaLor.Services
             GlobalVariables.BusySync = true;
             SettingAccess setDb = new SettingAccess();
             var lastSync = GlobalSettings.LastSync;
+            // Taken before anything is asked, so a row that changes on the server during the sync
+            // is newer than the next LastSync.
+            var syncStart = DateTime.Now;
 
             // Both counts are taken before any data is written, so rows that change on the server
             // during the sync are not included in the page count.
@@ -37,24 +41,24 @@ namespace RenlaLor.Services
             var barcodeSize = await this.GetBarcodeSize(GlobalSettings.AlwaysFullSync);
 
             // Locations, per-location quantities and stock groups are fetched in full every time,
-            // whatever the full-sync setting, and their results are ignored.
-            await this.GetItemLocations();
-            await this.GetItemLocationQty();
-            await this.GetStockGroup();
-            // Only the item download decides whether LastSync moves forward. A failed barcode
-            // download still lets the timestamp advance, so changes it missed are skipped by the
-            // next incremental sync.
-            var _isItem = await this.GetItemsBySegment(totalSize, GlobalSettings.AlwaysFullSync);
+            // whatever the full-sync setting.
+            var _isLocation = await this.GetItemLocations();
+            var _isLocationQty = await this.GetItemLocationQty();
+            var _isGroup = await this.GetStockGroup();
+            // LastSync moves forward only when every download succeeded, so the next incremental
+            // sync asks again for whatever a failed one missed.
+            var _isItem = totalSize >= 0 && await this.GetItemsBySegment(totalSize, GlobalSettings.AlwaysFullSync);
 
             //segment barcode
-            await this.GetBarcodesBySegment(barcodeSize, GlobalSettings.AlwaysFullSync);
+            var _isBarcode = barcodeSize >= 0 && await this.GetBarcodesBySegment(barcodeSize, GlobalSettings.AlwaysFullSync);
 
             //update settings
-            if (_isItem)
+            var _isSynced = _isLocation && _isLocationQty && _isGroup && _isItem && _isBarcode;
+            if (_isSynced)
             {
-                // DateTime.Now is the device's local clock, and this is the value sent as
+                // The device's local clock at the start of the sync is the value sent as
                 // lastUpdated next time.
-                GlobalSettings.LastSync = DateTime.Now;
+                GlobalSettings.LastSync = syncStart;
                 setDb.SaveSetting(GlobalVariables.AppSetting);
 
                 FormsMessenger messenger = new FormsMessenger();
@@ -68,8 +72,7 @@ namespace RenlaLor.Services
             // BusySync is cleared only on this path. An exception thrown outside the per-call try
             // blocks, such as from the alert, would leave it set.
             GlobalVariables.BusySync = false;
-            // Always returns true, even when nothing was synced.
-            return true;
+            return _isSynced;
         }
 
         private async Task<bool> GetItemModel()
@@ -458,19 +461,15 @@ namespace RenlaLor.Services
             // the last one past the end; 0 items still give 1 page.
             int loop = (int)(Math.Floor((decimal)(totalCount / segmentSize)) + 1);
             ItemDataAccess db = new ItemDataAccess();
+            // The rows that this sync stored. A full sync deletes the other local items once every
+            // page has arrived, so a download that fails part way leaves the table as it was.
+            var synced = new HashSet<int>();
 
             try
             {
-                // A full sync deletes every local item before the first page is requested. If the
-                // download then fails part way, the table is left with only the pages that
-                // arrived.
-                if (fullSync)
-                {
-                    db.DeleteAllItems();
-                }
-
                 for (int i = 0; i < loop; i++)
                 {
+                    success = false;
                     // The offset is i * 5 - 1, clamped to 0 at i = 0, so the offsets run 0, 4, 9,
                     // 14. Pages after the first start one row before the previous page ended, and
                     // the first two pages overlap by one row. The upsert by item code means a row
@@ -544,17 +543,21 @@ namespace RenlaLor.Services
                                 itemData.CreatedTimeStamp = item.CreatedTimeStamp;
 
                                 //save
-                                db.SaveItem(itemData);
+                                synced.Add(db.SaveItem(itemData));
                             }
-                            // success becomes true if any page succeeds and is never reset. A run
-                            // where only some pages failed still reports success, and StartSync
-                            // then moves LastSync forward.
                             success = true;
                         }
                     }
-
+                    // A page that failed fails the whole download.
+                    if (!success)
+                        break;
                 }
 
+                if (fullSync && success)
+                {
+                    foreach (var old in db.Items.Where(x => !synced.Contains(x.Id)).ToList())
+                        db.DeleteItem(old);
+                }
 
             }
             catch (Exception ex)
@@ -633,18 +636,15 @@ namespace RenlaLor.Services
             // 9, ..., with the first two pages overlapping by one row.
             int loop = (int)(Math.Floor((decimal)(totalCount / segmentSize)) + 1);
             ItemBarcodeAccess db = new ItemBarcodeAccess();
+            // As for the items: a full sync deletes the barcodes that it did not store, once every
+            // page has arrived.
+            var synced = new HashSet<int>();
 
             try
             {
-                // A full sync wipes all local barcodes before downloading. If the download fails,
-                // the table is left partly filled.
-                if (fullSync)
-                {
-                    db.DeleteAllItemBarcodes();
-                }
-
                 for (int i = 0; i < loop; i++)
                 {
+                    success = false;
                     startIdx = (i * segmentSize) - 1;
                     startIdx = startIdx < 0 ? 0 : startIdx;
 
@@ -690,14 +690,17 @@ namespace RenlaLor.Services
                                 itemData.UOM = item.UOM;
 
                                 //save
-                                db.SaveItemBarcode(itemData);
+                                synced.Add(db.SaveItemBarcode(itemData));
                             }
                             success = true;
                         }
                     }
-
+                    if (!success)
+                        break;
                 }
 
+                if (fullSync && success)
+                    db.DeleteItemBarcodesExcept(synced);
 
             }
             catch (Exception ex)
@@ -768,8 +771,8 @@ namespace RenlaLor.Services
 
         private async Task<int> GetItemSize(bool fullSync)
         {
-            // Stays 0 on any failure, which still leads to one page being requested.
-            int size = 0;
+            // Stays -1 on any failure, which StartSync takes as a failed item download.
+            int size = -1;
             try
             {
                 HttpClient httpClient = new HttpClient();
@@ -812,7 +815,7 @@ namespace RenlaLor.Services
 
         private async Task<int> GetBarcodeSize(bool fullSync)
         {
-            int size = 0;
+            int size = -1;
             try
             {
                 HttpClient httpClient = new HttpClient();
