@@ -26,9 +26,13 @@ namespace RenlaLor.Tests
             Assert.True(App.IsUserLoggedIn);
             Assert.Equal(1, GlobalVariables.LoginAuth.CompanyId);
             Assert.Equal(Server.Urls.First(), GlobalVariables.AppSetting.ServerIp);
-            Assert.NotEqual("alice123", GlobalSettings.Password);
+            Assert.Equal(string.Empty, GlobalSettings.Password);
 
-            GlobalSettings.AutoLogin = true;
+            StartApp();
+            Phone.Tap("Auto Login");
+            Login();
+            Visible<AboutPage>();
+            Assert.NotEqual("alice123", GlobalSettings.Password);
             StartApp();
             var page = Visible<LoginAppPage>();
             Assert.Equal("alice123", page.FindByName<Entry>("passwordEntry").Text);

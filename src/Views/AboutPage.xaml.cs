@@ -25,20 +25,28 @@ namespace RenlaLor.Views
 
         /// <summary>
         /// This is async void because event handlers cannot return a Task. The busy message is
-        /// removed only after StartSync's task completes.
+        /// removed once StartSync's task completes or fails; a failure is shown, not thrown.
         /// </summary>
         async void Snyc_Clicked(System.Object sender, System.EventArgs e)
         {
             showLoading(true);
             SyncService s = new SyncService();
-           await s.StartSync();
+            try
+            {
+                await s.StartSync();
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Failed", ex.Message, "Ok");
+            }
             showLoading(false);
 
         }
 
 		/// <summary>
 		/// Each busy call builds a new stack holding the message and spinner and keeps it in sl, so
-		/// the later non-busy call can remove that same stack.
+		/// the later non-busy call can remove that same stack. A stack still shown from an earlier
+		/// busy call is removed first.
 		/// </summary>
 		private void showLoading(bool busy)
 		{
@@ -46,6 +54,8 @@ namespace RenlaLor.Views
             {
                 if (busy)
                 {
+                    if (sl != null)
+                        MainLayout.Children.Remove(sl);
                     ai = new ActivityIndicator
                     {
 

@@ -55,8 +55,8 @@ namespace RenlaLor.Views
             {
                 RenlaLor.Helpers.GlobalSettings.Username = usernameEntry.Text;
                 // This runs only after a successful cloud check. The password is stored encrypted
-                // whether or not auto-login is on.
-                RenlaLor.Helpers.GlobalSettings.Password = RenlaLor.Helpers.Crypto.PreEncrypt(passwordEntry.Text,true);
+                // for auto-login only; without it no password is kept.
+                RenlaLor.Helpers.GlobalSettings.Password = this.autoLogin.IsToggled ? RenlaLor.Helpers.Crypto.PreEncrypt(passwordEntry.Text,true) : string.Empty;
                 if (this.autoLogin.IsToggled == true)
                 {
                     RenlaLor.Helpers.GlobalSettings.AutoLogin = true;
@@ -87,6 +87,9 @@ namespace RenlaLor.Views
 			{
 				if (busy == true)
 				{
+					// A container still shown from an earlier call goes first, so only one stays.
+					if (sl != null)
+						MainLayout.Children.Remove(sl);
 					ai = new ActivityIndicator
 					{
 						IsEnabled = busy,
@@ -112,8 +115,7 @@ namespace RenlaLor.Views
 				}
 				else
 				{
-					// Removes the container built when busy was true. Calls must come in
-					// true/false pairs, or an older container stays on screen.
+					// Removes the container built when busy was true.
 					MainLayout.Children.Remove(sl);
 				}
 			}
