@@ -48,6 +48,9 @@ namespace RenlaLor.Tests
                 db.Table<StockCountItemCloud>().ToList().Select(i => i.DocNo + " " + i.ItemCode + " " + i.CountedQty));
             Assert.Equal(2, new StockCountItemAccess().GetStockCountItems(localDocNo).Count);
             Assert.Equal(0, new StockCountLocStatusAccess().GetStockCountLocStatus(localDocNo).IsLocked);
+
+            Phone.Back();
+            Visible<LocationPage>();
         }
 
         [Fact]
@@ -57,14 +60,17 @@ namespace RenlaLor.Tests
             Phone.Tap("ic_cloud_upload_black_48dp");
             WaitForAlert("Success");
             Phone.Tap("ic_cloud_upload_black_48dp");
-            WaitForAlert("Failed: Stock count " + localDocNo + " was already uploaded as SV1-00001.");
+            Phone.Tap("ic_cloud_upload_black_48dp");
+            WaitFor(() => Phone.Alerts.Count(a => a.StartsWith("Failed: Stock count " + localDocNo + " was already uploaded as SV1-00001.")) == 2, "two refused uploads");
+            Phone.Controls(out var lines);
+            Assert.DoesNotContain("    Uploading Data...", lines);
             Assert.False(StockCountViewModel.IsPosted);
             Assert.Single(ServerData()["StockCounts"]);
             Assert.Single(Database().Table<StockCountHdrCloud>().ToList());
 
             Server.StopAsync().Wait();
             Phone.Tap("ic_cloud_upload_black_48dp");
-            WaitFor(() => Phone.Alerts.Count(a => a.StartsWith("Failed: ")) == 2, "a failed upload");
+            WaitFor(() => Phone.Alerts.Count(a => a.StartsWith("Failed: ")) == 3, "a failed upload");
             Assert.Single(Database().Table<StockCountItemCloud>().ToList().GroupBy(i => i.DocNo));
         }
     }

@@ -33,14 +33,13 @@ namespace RenlaLor.Views
         }
 
         /// <summary>
-        /// Returns once the page has been pushed, not when it closes, so the result is the view
-        /// model's Quantity at push time. Await PageClosedTask to get the counted value.
+        /// Pushes the page and returns the counted value once Save closes it.
         /// </summary>
         public static async Task<decimal> GetQty(INavigation navigation, ItemCountViewModel viewModel)
         {
             var page = new ItemCountPage(viewModel);
             await navigation.PushAsync(page);
-            return viewModel.Quantity;
+            return await page.tcs.Task;
         }
 
         protected override void OnDisappearing()

@@ -104,8 +104,7 @@ namespace RenlaLor.Views
 
         async void AddItem_Clicked(object sender, EventArgs e)
         {
-            // The loading panel is added before the upload and removed after it, in matching
-            // pairs.
+            // The loading panel is added before the upload and removed after it.
             showLoading(true);
             ResponseMessage ret = await SyncService.SubmitStockCountObj(this.viewModel.LocationCode);
             showLoading(false);
@@ -149,8 +148,8 @@ namespace RenlaLor.Views
         }
 
         /// <summary>
-        /// Returning true always consumes the hardware back press. The page leaves only through the
-        /// PopAsync after a Yes answer to the prompt.
+        /// An unposted count consumes the hardware back press and leaves only through the PopAsync
+        /// after a Yes answer to the prompt; a posted one leaves as any page does.
         /// </summary>
         protected override bool OnBackButtonPressed()
         {
@@ -159,18 +158,20 @@ namespace RenlaLor.Views
                 {
                     if (await Application.Current.MainPage.DisplayAlert("Alert!", "Do you want quit the stock count without posting? The counted items will be saved automatically and resumable later on.", "Yes", "No"))
                     {
+                        // Cleared only when the page is actually left.
+                        StockCountViewModel.IsStockCounting = false;
                         await Navigation.PopAsync();
                     }
                 });
+            else
+                StockCountViewModel.IsStockCounting = false;
 
-            // This is cleared on every back press, whether or not the page is actually left.
-            StockCountViewModel.IsStockCounting = false;
-            return true;
+            return !StockCountViewModel.IsPosted;
         }
 
         /// <summary>
-        /// Each busy call builds a new panel into sl. A non-busy call removes only the most recent
-        /// one, so calls must alternate true and false. Any layout exception is swallowed.
+        /// Each busy call builds a new panel into sl, removing one still shown from an earlier
+        /// call first. A non-busy call removes it. Any layout exception is swallowed.
         /// </summary>
         void showLoading(bool busy)
         {
@@ -178,6 +179,8 @@ namespace RenlaLor.Views
             {
                 if(busy)
                 {
+                    if (sl != null)
+                        MainLayout.Children.Remove(sl);
                     ai = new ActivityIndicator()
                     {
                         IsEnabled = busy,
