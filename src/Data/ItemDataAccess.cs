@@ -98,7 +98,7 @@ namespace RenlaLor.Data
     {
       lock (collisionLock)
       {
-        string item = "SELECT * FROM Item WHERE ItemCode = ?";
+        string item = "SELECT * FROM Items WHERE ItemCode = ?";
         return (from cust in database.Query<ItemData>(item, itemCode)
                 select cust).AsEnumerable<ItemData>();
       }

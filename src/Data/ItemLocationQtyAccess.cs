@@ -67,9 +67,8 @@ namespace RenlaLor.Data
         {
             lock (collisionLock)
             {
-                // When no row matches, FirstOrDefault returns null and reading .Qty throws
-                // NullReferenceException instead of returning zero.
-                return database.Table<ItemLocationQty>().FirstOrDefault(i => i.ItemId == itemId && i.LocationId == locationId).Qty;
+                // No row yet counts as zero.
+                return database.Table<ItemLocationQty>().FirstOrDefault(i => i.ItemId == itemId && i.LocationId == locationId)?.Qty ?? 0;
             }
         }
 

@@ -83,7 +83,7 @@ namespace RenlaLor.Data
         {
             lock (collisionLock)
             {
-                return database.Query<ItemModel>("SELECT * FROM ItemModel WHERE ItemModel = ?", ItemModelName).AsEnumerable();
+                return database.Query<ItemModel>("SELECT * FROM ItemModel WHERE ItemModelName = ?", ItemModelName).AsEnumerable();
             }
 
         }

@@ -92,7 +92,7 @@ namespace RenlaLor.Data
         {
             lock (collisionLock)
             {
-                return database.Query<ItemType>("SELECT * FROM ItemType WHERE ItemType = ?", itemTypeName).AsEnumerable();
+                return database.Query<ItemType>("SELECT * FROM ItemType WHERE ItemTypeName = ?", itemTypeName).AsEnumerable();
             }
 
         }

@@ -44,9 +44,13 @@ namespace RenlaLor.Helpers
       if (collection == null)
         throw new ArgumentNullException("collection");
 
+      CheckReentrancy();
+
       foreach (T i in collection)
         Items.Remove(i);
 
+      OnPropertyChanged(new PropertyChangedEventArgs("Count"));
+      OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
       OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
     }
 

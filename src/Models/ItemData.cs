@@ -91,7 +91,7 @@ namespace RenlaLor.Models
         decimal countedQty = 0m;
 
         public event PropertyChangedEventHandler PropertyChanged;
-        void OnPropertyChanged(string propertyName)
+        protected void OnPropertyChanged(string propertyName)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
@@ -647,11 +647,10 @@ namespace RenlaLor.Models
         public ImageSource ImageBinSource
         {
             get => imageBinSource;
-            // This setter raises no PropertyChanged, so a bound image does not refresh when this
-            // is reassigned.
             set
             {
                 imageBinSource = value;
+                OnPropertyChanged(nameof(ImageBinSource));
             }
         }
     }
