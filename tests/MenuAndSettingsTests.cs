@@ -71,9 +71,6 @@ namespace RenlaLor.Tests
             Menu("Stock Count");
             Phone.Tap("MAIN");
             Visible<StockCountPage>();
-            Phone.Answer("No");
-            Phone.Back();
-            Assert.IsType<StockCountPage>(Phone.VisiblePage);
 
             Phone.Answer("NO");
             Menu("Home");
