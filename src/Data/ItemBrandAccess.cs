@@ -41,7 +41,7 @@ namespace RenlaLor.Data
       }
     }
 
-    public IEnumerable<ItemBrand> GetFilteredItemTypesSQL(string itemBrandName)
+    public IEnumerable<ItemBrand> GetFilteredItemBrandsSQL(string itemBrandName)
     {
       lock (collisionLock)
       {

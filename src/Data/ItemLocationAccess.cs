@@ -55,7 +55,7 @@ namespace RenlaLor.Data
             }
         }
 
-        public IEnumerable<ItemLocation> GetFilteredItemTypesSQL(string code)
+        public IEnumerable<ItemLocation> GetFilteredItemLocationsSQL(string code)
         {
             lock (collisionLock)
             {

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 namespace RenlaLor.Data
 {
     /// <summary>
-    /// Wraps the SQLite table for item brands and keeps an in-memory list that screens can bind to
+    /// Wraps the SQLite table for item models and keeps an in-memory list that screens can bind to
     /// and later write back in one pass.
     /// </summary>
     public class ItemModelAccess

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 namespace RenlaLor.Data
 {
     /// <summary>
-    /// Wraps the SQLite table for item codes and keeps an in-memory list that screens can bind to
+    /// Wraps the SQLite table for item types and keeps an in-memory list that screens can bind to
     /// and later write back in one pass.
     /// </summary>
     public class ItemTypeAccess
@@ -45,7 +45,7 @@ namespace RenlaLor.Data
         }
 
         /// <summary>
-        /// Adds to the in-memory list only; nothing reaches the table until SaveAllItemTypess runs,
+        /// Adds to the in-memory list only; nothing reaches the table until SaveAllItemTypes runs,
         /// and Id stays 0 until then.
         /// </summary>
         public void AddNewItemTypes()
@@ -141,7 +141,7 @@ namespace RenlaLor.Data
         }
 
 
-        public void SaveAllItemTypess()
+        public void SaveAllItemTypes()
         {
             lock (collisionLock)
             {

@@ -83,8 +83,8 @@ namespace RenlaLor.Services
                 HttpClient httpClient = new HttpClient();
 
                 var jObject = new JObject();
-                var serializeA = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
-                jObject.Add("auth", serializeA);
+                var serializedAuth = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
+                jObject.Add("auth", serializedAuth);
 
                 var httpContent = new StringContent(jObject.ToString(), Encoding.UTF8, "application/json");
                 UriBuilder uri = new UriBuilder(GlobalVariables.AppSetting.ServerIp + "/Api/GetItemModel");
@@ -149,8 +149,8 @@ namespace RenlaLor.Services
                 HttpClient httpClient = new HttpClient();
 
                 var jObject = new JObject();
-                var serializeA = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
-                jObject.Add("auth", serializeA);
+                var serializedAuth = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
+                jObject.Add("auth", serializedAuth);
 
                 var httpContent = new StringContent(jObject.ToString(), Encoding.UTF8, "application/json");
                 UriBuilder uri = new UriBuilder(GlobalVariables.AppSetting.ServerIp + "/Api/GetAllItemLocation");
@@ -220,8 +220,8 @@ namespace RenlaLor.Services
                 HttpClient httpClient = new HttpClient();
 
                 var jObject = new JObject();
-                var serializeA = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
-                jObject.Add("auth", serializeA);
+                var serializedAuth = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
+                jObject.Add("auth", serializedAuth);
 
                 var httpContent = new StringContent(jObject.ToString(), Encoding.UTF8, "application/json");
                 UriBuilder uri = new UriBuilder(GlobalVariables.AppSetting.ServerIp + "/Api/GetAllItemLocationQty");
@@ -279,8 +279,8 @@ namespace RenlaLor.Services
                 HttpClient httpClient = new HttpClient();
 
                 var jObject = new JObject();
-                var serializeA = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
-                jObject.Add("auth", serializeA);
+                var serializedAuth = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
+                jObject.Add("auth", serializedAuth);
 
                 var httpContent = new StringContent(jObject.ToString(), Encoding.UTF8, "application/json");
                 UriBuilder uri = new UriBuilder(GlobalVariables.AppSetting.ServerIp + "/Api/GetItemType");
@@ -360,8 +360,8 @@ namespace RenlaLor.Services
                 HttpClient httpClient = new HttpClient();
 
                 var jObject = new JObject();
-                var serializeA = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
-                jObject.Add("auth", serializeA);
+                var serializedAuth = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
+                jObject.Add("auth", serializedAuth);
                 // This sends the last sync time with no full-sync override, unlike the segmented
                 // download.
                 jObject.Add("lastUpdated", GlobalSettings.LastSync);
@@ -487,8 +487,8 @@ namespace RenlaLor.Services
                         sDate = DateTime.Now.AddYears(-50);
                     //----------------------------------------------
                     var jObject = new JObject();
-                    var serializeA = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
-                    jObject.Add("auth", serializeA);
+                    var serializedAuth = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
+                    jObject.Add("auth", serializedAuth);
                     jObject.Add("lastUpdated", sDate);
                     jObject.Add("startIdx", startIdx);
                     jObject.Add("size", segmentSize);
@@ -576,8 +576,8 @@ namespace RenlaLor.Services
                 HttpClient httpClient = new HttpClient();
 
                 var jObject = new JObject();
-                var serializeA = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
-                jObject.Add("auth", serializeA);
+                var serializedAuth = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
+                jObject.Add("auth", serializedAuth);
                 var httpContent = new StringContent(jObject.ToString(), Encoding.UTF8, "application/json");
                 UriBuilder uri = new UriBuilder(GlobalVariables.AppSetting.ServerIp + "/Api/GetAllItemGroup");
 
@@ -655,8 +655,8 @@ namespace RenlaLor.Services
                         sDate = DateTime.Now.AddYears(-50);
                     //----------------------------------------------
                     var jObject = new JObject();
-                    var serializeA = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
-                    jObject.Add("auth", serializeA);
+                    var serializedAuth = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
+                    jObject.Add("auth", serializedAuth);
                     jObject.Add("lastUpdated", sDate);
                     jObject.Add("startIdx", startIdx);
                     jObject.Add("size", segmentSize);
@@ -719,8 +719,8 @@ namespace RenlaLor.Services
                 HttpClient httpClient = new HttpClient();
 
                 var jObject = new JObject();
-                var serializeA = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
-                jObject.Add("auth", serializeA);
+                var serializedAuth = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
+                jObject.Add("auth", serializedAuth);
                 var httpContent = new StringContent(jObject.ToString(), Encoding.UTF8, "application/json");
                 UriBuilder uri = new UriBuilder(GlobalVariables.AppSetting.ServerIp + "/Api/GetAllItemBarcode");
 
@@ -778,13 +778,13 @@ namespace RenlaLor.Services
                 HttpClient httpClient = new HttpClient();
 
                 var jObject = new JObject();
-                var serializeA = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
+                var serializedAuth = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
                 var lastup = GlobalSettings.LastSync;
                 if (fullSync)
                 {
                     lastup = DateTime.Now.AddYears(-50);
                 }
-                jObject.Add("auth", serializeA);
+                jObject.Add("auth", serializedAuth);
                 jObject.Add("lastUpdated", lastup);
                 var httpContent = new StringContent(jObject.ToString(), Encoding.UTF8, "application/json");
                 UriBuilder uri = new UriBuilder(GlobalVariables.AppSetting.ServerIp + "/Api/GetItemMasterCount");
@@ -821,13 +821,13 @@ namespace RenlaLor.Services
                 HttpClient httpClient = new HttpClient();
 
                 var jObject = new JObject();
-                var serializeA = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
+                var serializedAuth = Serializer.ObjectToByteArray(GlobalVariables.LoginAuth);
                 var lastup = GlobalSettings.LastSync;
                 if (fullSync)
                 {
                     lastup = DateTime.Now.AddYears(-50);
                 }
-                jObject.Add("auth", serializeA);
+                jObject.Add("auth", serializedAuth);
                 jObject.Add("lastUpdated", lastup);
                 var httpContent = new StringContent(jObject.ToString(), Encoding.UTF8, "application/json");
                 UriBuilder uri = new UriBuilder(GlobalVariables.AppSetting.ServerIp + "/Api/GetBarcodeCount");
@@ -918,16 +918,16 @@ namespace RenlaLor.Services
             {
                 //convert to data request
                 SettingAccess sDb = new SettingAccess();
-                var uploadtItems = sDb.GetStockCountItems(Helpers.GlobalSettings.DocNo);
+                var uploadItems = sDb.GetStockCountItems(Helpers.GlobalSettings.DocNo);
                 // validItems is computed, but the request sends every item, including those with a
                 // zero count.
-                var validItems = uploadtItems.Where(x => x.CountedQty > 0).ToList();
+                var validItems = uploadItems.Where(x => x.CountedQty > 0).ToList();
                 StockCountUploadRequest dataRequest = new StockCountUploadRequest()
                 {
                     Auth = GlobalVariables.LoginAuth,
                     StoreCode = GlobalSettings.StoreCode,
                     TerminalCode = GlobalSettings.TerminalId,
-                    SubmitStockCountRequest = uploadtItems
+                    SubmitStockCountRequest = uploadItems
                 };
                 using (HttpClient client = new HttpClient())
                 {
@@ -1006,14 +1006,14 @@ namespace RenlaLor.Services
             {
                 //convert to data request
                 SettingAccess sDb = new SettingAccess();
-                var uploadtItems = sDb.GetStockCountItems(Helpers.GlobalSettings.DocNo);
+                var uploadItems = sDb.GetStockCountItems(Helpers.GlobalSettings.DocNo);
                 // An empty locCode uploads every location. Any other value uploads only items
                 // whose UDF_LOCATION matches it.
                 if (locCode != "")
                 {
-                    uploadtItems = uploadtItems.Where(x => x.UDF_LOCATION == locCode).ToList();
+                    uploadItems = uploadItems.Where(x => x.UDF_LOCATION == locCode).ToList();
                 }
-                var validItems = uploadtItems.Where(x => x.CountedQty > 0).ToList();
+                var validItems = uploadItems.Where(x => x.CountedQty > 0).ToList();
                 // The filter is stored globally before the upload, so it stays set even if the
                 // upload fails.
                 GlobalSettings.LocationUpload = locCode;
@@ -1022,7 +1022,7 @@ namespace RenlaLor.Services
                     Auth = GlobalVariables.LoginAuth,
                     StoreCode = GlobalSettings.StoreCode,
                     TerminalCode = GlobalSettings.TerminalId,
-                    SubmitStockCountRequest = uploadtItems
+                    SubmitStockCountRequest = uploadItems
                 };
                 using (HttpClient client = new HttpClient())
                 {

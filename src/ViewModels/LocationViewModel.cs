@@ -39,8 +39,8 @@ namespace RenlaLor.ViewModels
            });
 
             Title = "Select Location";
-            FormsMessenger tmessenger = new FormsMessenger();
-            tmessenger.Subscribe<UpdateMessage>(this, DataUpdated);
+            FormsMessenger messenger = new FormsMessenger();
+            messenger.Subscribe<UpdateMessage>(this, DataUpdated);
         }
 
         /// <summary>
