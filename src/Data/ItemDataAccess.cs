@@ -23,7 +23,6 @@ namespace RenlaLor.Data
       database.CreateTable<ItemData>();
 
       Items = new ObservableCollection<ItemData>(database.Table<ItemData>());
-      database.Table<ItemData>().Cast<ItemData>().Any();
     }
 
     public void AddNewItems()

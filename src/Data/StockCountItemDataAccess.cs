@@ -50,8 +50,7 @@ namespace RenlaLor.Data
         {
             lock (collisionLock)
             {
-                var item = database.Table<StockCountItemData>().FirstOrDefault(i => i.ItemCode == itemCode && i.IsActive == true && i.CompanyId == GlobalVariables.LoginAuth.CompanyId);
-                return item;
+                return database.Table<StockCountItemData>().FirstOrDefault(i => i.ItemCode == itemCode && i.IsActive == true && i.CompanyId == GlobalVariables.LoginAuth.CompanyId);
             }
         }
 

@@ -21,7 +21,7 @@ namespace RenlaLor.Models
         string furtherDescription = string.Empty;
         string itemGroup = string.Empty;
         string itemType = string.Empty;
-        Decimal assemblyCost = 0;
+        decimal assemblyCost = 0;
         string leadTime = string.Empty;
         bool stockControl = false;
         bool hasSerialNo = false;
@@ -38,16 +38,12 @@ namespace RenlaLor.Models
         string salesUOM = string.Empty;
         string purchaseUOM = string.Empty;
         string reportUOM = string.Empty;
-        /// <summary>
-        /// Convert.ToDateTime on a DateTime returns the same value, so this is just
-        /// DateTime.MinValue.
-        /// </summary>
-        DateTime lastModified = Convert.ToDateTime(DateTime.MinValue);
+        DateTime lastModified = DateTime.MinValue;
         string lastModifiedUserID = string.Empty;
-        DateTime createdTimeStamp = Convert.ToDateTime(DateTime.MinValue);
+        DateTime createdTimeStamp = DateTime.MinValue;
         string createdUserID = string.Empty;
         bool isActive = false;
-        DateTime lastUpdate = Convert.ToDateTime(DateTime.MinValue);
+        DateTime lastUpdate = DateTime.MinValue;
         string snFormatName = string.Empty;
         bool isCalcBonusPoint = false;
         decimal markupRatio = 0;
@@ -116,10 +112,6 @@ namespace RenlaLor.Models
             get => itemType;
             set => SetProperty(ref itemType, value);
         }
-        /// <summary>
-        /// The backing field is declared as Decimal and the property as decimal. These are the same
-        /// type.
-        /// </summary>
         public decimal AssemblyCost
         {
             get => assemblyCost;

@@ -12,7 +12,7 @@ namespace RenlaLor.Models
         string description2 = string.Empty;
         int companyId = 0;
         string note = string.Empty;
-        DateTime lastUpdate = Convert.ToDateTime(DateTime.MinValue);
+        DateTime lastUpdate = DateTime.MinValue;
 
         public event PropertyChangedEventHandler PropertyChanged;
         void OnPropertyChanged(string propertyName)

@@ -51,12 +51,12 @@ namespace RenlaLor.Models
         /// <summary>
         /// DateTime defaults to DateTime.MinValue, which marks fields that have not been filled in.
         /// </summary>
-        DateTime lastModified = Convert.ToDateTime(DateTime.MinValue);
+        DateTime lastModified = DateTime.MinValue;
         string lastModifiedUserID = string.Empty;
-        DateTime createdTimeStamp = Convert.ToDateTime(DateTime.MinValue);
+        DateTime createdTimeStamp = DateTime.MinValue;
         string createdUserID = string.Empty;
         bool isActive = false;
-        DateTime lastUpdate = Convert.ToDateTime(DateTime.MinValue);
+        DateTime lastUpdate = DateTime.MinValue;
         string snFormatName = string.Empty;
         bool isCalcBonusPoint = false;
         decimal markupRatio = 0m;

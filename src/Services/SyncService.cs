@@ -20,7 +20,7 @@ namespace RenlaLor.Services
     public class SyncService
     {
         /// <summary>
-        /// Neither sb nor sw is used by any method shown.
+        /// Neither sb nor sw is used.
         /// </summary>
         private static StringBuilder sb;
 
@@ -443,7 +443,7 @@ namespace RenlaLor.Services
             }
             catch (Exception ex)
             {
-                var oo = ex.Message;
+
             }
 
 
@@ -459,7 +459,7 @@ namespace RenlaLor.Services
             // With integer division, the page count is totalCount / 5 + 1, so one extra page is
             // always requested: 12 items give 12 / 5 = 2, plus 1 = 3 pages; 10 items give 3 pages,
             // the last one past the end; 0 items still give 1 page.
-            int loop = (int)(Math.Floor((decimal)(totalCount / segmentSize)) + 1);
+            int loop = totalCount / segmentSize + 1;
             ItemDataAccess db = new ItemDataAccess();
             // The rows that this sync stored. A full sync deletes the other local items once every
             // page has arrived, so a download that fails part way leaves the table as it was.
@@ -562,7 +562,7 @@ namespace RenlaLor.Services
             }
             catch (Exception ex)
             {
-                var oo = ex.Message;
+
             }
 
             return success;
@@ -634,7 +634,7 @@ namespace RenlaLor.Services
             int startIdx = 0;
             // Same page arithmetic as the item download: totalCount / 5 + 1 pages at offsets 0, 4,
             // 9, ..., with the first two pages overlapping by one row.
-            int loop = (int)(Math.Floor((decimal)(totalCount / segmentSize)) + 1);
+            int loop = totalCount / segmentSize + 1;
             ItemBarcodeAccess db = new ItemBarcodeAccess();
             // As for the items: a full sync deletes the barcodes that it did not store, once every
             // page has arrived.
@@ -705,7 +705,7 @@ namespace RenlaLor.Services
             }
             catch (Exception ex)
             {
-                var oo = ex.Message;
+
             }
 
             return success;
@@ -807,7 +807,7 @@ namespace RenlaLor.Services
             }
             catch (Exception ex)
             {
-                var m = ex.Message;
+
             }
 
             return size;
@@ -850,7 +850,7 @@ namespace RenlaLor.Services
             }
             catch (Exception ex)
             {
-                var m = ex.Message;
+
             }
 
             return size;

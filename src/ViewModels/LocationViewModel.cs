@@ -73,8 +73,7 @@ namespace RenlaLor.ViewModels
             List<ItemLocation> ret = new List<ItemLocation>();
             try
             {
-                var locations = db.GetAllItemLocation().ToList();
-                ret = locations;
+                ret = db.GetAllItemLocation();
             }
             catch (System.Exception ex)
             {

@@ -78,7 +78,7 @@ namespace RenlaLor.Views
             //for initial page, wrap the AboutPage with NavigationPage.
             navigationDrawerList.ItemsSource = menuList;
             // The initial detail is AboutPage, matching the Home entry.
-            Detail = new NavigationPage((Page)Activator.CreateInstance(typeof(AboutPage)));
+            Detail = new NavigationPage(new AboutPage());
         }
 
 
@@ -89,9 +89,7 @@ namespace RenlaLor.Views
                 Title = "Login"
             };
 
-            var page = nav;
-
-            await Navigation.PushModalAsync(page);
+            await Navigation.PushModalAsync(nav);
         }
 
         //Event Handler on Menu item selection.
